@@ -1,0 +1,1 @@
+namespace Example { public static class Program { public static void Main() { } } }

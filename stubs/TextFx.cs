@@ -1,0 +1,15 @@
+// Stand-in for the TextFx text-animation asset: a UI Text whose animation manager is asked to play.
+// The animation itself is a renderer's and is left out; the text shows as it is.
+namespace TextFx
+{
+    public class TextFxAnimationManager
+    {
+        public int plays;
+        public void PlayAnimation(float delay, int animationIndex) { plays++; }
+    }
+
+    public class TextFxUGUI : UnityEngine.UI.Text
+    {
+        [System.NonSerialized] public TextFxAnimationManager AnimationManager = new TextFxAnimationManager();
+    }
+}
