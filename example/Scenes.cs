@@ -369,9 +369,9 @@ namespace Example
             EngineLoop.MakeAsset(samplePrefab);
             SampleScatter scatter = Obj("Sample Scatter").AddComponent<SampleScatter>();
             scatter.scatterObject = samplePrefab;
-            scatter.dirtCount = 20;
-            scatter.rockCount = 20;
-            scatter.dudCount = 10;
+            scatter.dirtCount = 40;
+            scatter.rockCount = 40;
+            scatter.dudCount = 20;
 
             // the screen
             Transform canvas = Canvas();

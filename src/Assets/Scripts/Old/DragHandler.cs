@@ -516,7 +516,7 @@ public class DragHandler : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
             label.text = "Pan Cam Scanner";
             field_A_label.text = "degrees:";
 
-            if(PlayerManager.Instance.myScanner != PlayerManager.ScannerType.panCam) {
+            if(PlayerManager.Instance.myScanner == PlayerManager.ScannerType.none) {
              locked = true;
             }
 

@@ -490,7 +490,7 @@ public class ScratchManager : MonoBehaviour
           miniMapGrid.localScale = new Vector3(factor, factor, factor);
           foreach (Text t in miniMapGridMetrics)
           {
-            t.fontSize = (int)Mathf.Clamp(0, 28, 14 * factor);
+            t.fontSize = (int)Mathf.Clamp(14 * factor, 0, 28);
           }
           break;
 
@@ -503,7 +503,7 @@ public class ScratchManager : MonoBehaviour
           miniMapGrid.localScale = new Vector3(factor, factor, factor);
           foreach (Text t in miniMapGridMetrics)
           {
-            t.fontSize = (int)Mathf.Clamp(0, 28, 14 * factor);
+            t.fontSize = (int)Mathf.Clamp(14 * factor, 0, 28);
           }
           break;
           //Quit
@@ -852,6 +852,7 @@ public class ScratchManager : MonoBehaviour
     CheckObjectives();
     UpdateHUD();
     CheckStuck();
+    CheckFuel();
     Drilling();
   }
 
@@ -925,7 +926,7 @@ public class ScratchManager : MonoBehaviour
       {
         StartCoroutine(FadeWindow(5.0f, 5, OutOfPowerWindow));
         UpdateFeed("OUT OF POWER");
-        Purge(false);
+        StartCoroutine(Purge(false));
         outOfPower = true;
       }
     }
@@ -1491,6 +1492,8 @@ public class ScratchManager : MonoBehaviour
               yield return new WaitForSeconds(2.0f);
               UpdateFeed("Deployment Complete");
             }
+            if (AudioManager.Instance){AudioManager.Instance.RoverStop();}
+            finishedCommand = true;
             break;
           case DragHandler.ScratchCommand.XraySpectrometer:
             if (actionList.slots[commandIndex].valueToggle_A)
@@ -1500,6 +1503,8 @@ public class ScratchManager : MonoBehaviour
               yield return new WaitForSeconds(2.0f);
               UpdateFeed("Deployment Complete");
             }
+            if (AudioManager.Instance){AudioManager.Instance.RoverStop();}
+            finishedCommand = true;
             break;
           case DragHandler.ScratchCommand.SampleReturnCapsule:
             if (actionList.slots[commandIndex].valueToggle_A)
