@@ -63,11 +63,11 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         static HashSet<(SphereCollider, SphereCollider)> touching = new HashSet<(SphereCollider, SphereCollider)>();
 
-        static bool Live(Collider c) { return Object.Alive(c) && c.enabled && c.gameObject.activeInHierarchy; }
-
         internal static void Step(float dt)
         {
-            SphereCollider[] spheres = Object.FindObjectsOfType<SphereCollider>();
+            List<SphereCollider> spheres = new List<SphereCollider>();
+            foreach (SphereCollider c in Object.FindObjectsOfType<SphereCollider>())
+                if (c.enabled) spheres.Add(c);
             foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
             {
                 if (body.velocity == Vector3.zero) continue;
@@ -76,20 +76,25 @@ namespace UnityEngine
                 t.position = from + body.velocity * dt;
                 foreach (SphereCollider mine in body.GetComponentsInChildren<SphereCollider>())
                     foreach (SphereCollider other in spheres)
-                        if (Live(mine) && !mine.isTrigger && Live(other) && !other.isTrigger
-                            && other.transform.root != t.root && mine.Overlaps(other))
+                        if (mine.enabled && !mine.isTrigger && !other.isTrigger && other.transform.root != t.root && mine.Overlaps(other))
                         {
                             t.position = from;
                             body.velocity = Vector3.zero;
                         }
             }
+            int n = spheres.Count;
+            Vector3[] centers = new Vector3[n];
+            float[] radii = new float[n];
+            for (int i = 0; i < n; i++) { centers[i] = spheres[i].WorldCenter; radii[i] = spheres[i].WorldRadius; }
             HashSet<(SphereCollider, SphereCollider)> now = new HashSet<(SphereCollider, SphereCollider)>();
-            foreach (SphereCollider trigger in spheres)
+            for (int i = 0; i < n; i++)
             {
-                if (!trigger.isTrigger || !Live(trigger)) continue;
-                foreach (SphereCollider other in spheres)
+                SphereCollider trigger = spheres[i];
+                if (!trigger.isTrigger) continue;
+                for (int j = 0; j < n; j++)
                 {
-                    if (other == trigger || other.gameObject == trigger.gameObject || !Live(other) || !trigger.Overlaps(other)) continue;
+                    SphereCollider other = spheres[j];
+                    if (i == j || Vector3.Distance(centers[i], centers[j]) >= radii[i] + radii[j] || other.gameObject == trigger.gameObject) continue;
                     now.Add((trigger, other));
                     if (touching.Contains((trigger, other))) continue;
                     foreach (Component c in trigger.gameObject.components.ToArray()) EngineLoop.Send(c, "OnTriggerEnter", other);
