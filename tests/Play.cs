@@ -70,8 +70,9 @@ namespace Tests
                 if (parts.Length > 2) Do("type " + (i + 1) + " b " + parts[2]);
                 if (parts.Length == 1) Do("toggle " + (i + 1) + " on");
             }
+            int uplinks = game.uplinks;
             Do("wait 0.1", "click Execute");
-            Assert.True(game.executing);
+            Assert.Equal(uplinks - 1, game.uplinks);
             Do("wait " + seconds);
         }
 
