@@ -330,6 +330,7 @@ namespace Example
             Animator armAnimator = arm.AddComponent<Animator>();
             armAnimator.AddTrigger("Drill", "Drilling", 3.0f);
             armAnimator.AddTrigger("DrillShort", "DrillShort", 1.0f);
+            arm.AddComponent<RoverArm_FK>();
             RoverArm reach = arm.AddComponent<RoverArm>();
             reach.armTarget = Obj("Arm Target", arm.transform);
             reach.armStart = Obj("Arm Start", arm.transform, "Untagged", 0, 0.5f, 1);

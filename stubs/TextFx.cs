@@ -4,8 +4,7 @@ namespace TextFx
 {
     public class TextFxAnimationManager
     {
-        public int plays;
-        public void PlayAnimation(float delay, int animationIndex) { plays++; }
+        public void PlayAnimation(float delay, int animationIndex) { }
     }
 
     public class TextFxUGUI : UnityEngine.UI.Text

@@ -96,7 +96,10 @@ namespace Tests
             Assert.Equal(2, Scene);
             Assert.Single(output.ToString().Split('\n'), line => line.Contains("insufficient"));
 
-            Do("click Mission Select", "click Left", "click Assemble", "click Distance Wheels", "click Default Camera Arm", "click Start Mission", "wait 0.2");
+            Do("click Mission Select", "click Left", "click Assemble", "click Distance Wheels", "click Default Camera Arm");
+            Assert.Contains("Pan Camera", Screen);
+            Assert.Contains("25cm", Screen);
+            Do("click Start Mission", "wait 0.2");
             Assert.Equal(3, Scene);
             Assert.Empty(Object.FindObjectsOfType<ShuffleDropPart>());
             NoErrors();

@@ -87,6 +87,9 @@ namespace Tests
             Batch(game, 40, "Turn Right:124.82", "Move Forward:140.08", "Sensors>Thermometer");
             Assert.Equal("MISSION ACCOMPLISHED", game.scoreboardHeaderText.text);
             Assert.Equal("-17.00°C  (1.40°F)", game.ThermometerReading.text);
+            Do("click Play Again", "wait 0.5");
+            Assert.Equal(4, Scene);
+            Assert.False(game);
 
             Boot(prefs);
             Assert.Equal(1, PlayerManager.Instance.missionComplete[1]);

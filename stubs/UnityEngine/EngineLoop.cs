@@ -41,7 +41,7 @@ namespace UnityEngine
         {
             go.asset = true;
             foreach (Component c in go.GetComponentsInChildren<Component>()) components.Remove(c);
-            foreach (Transform t in go.GetComponentsInChildren<Transform>()) objects.Remove(t.gameObject);
+            foreach (Transform t in go.GetComponentsInChildren<Transform>()) { t.gameObject.asset = true; objects.Remove(t.gameObject); }
         }
 
         internal static Component Attach(GameObject go, Component c)
@@ -284,7 +284,7 @@ namespace UnityEngine
                 bool engine = t.Namespace != null && (t.Namespace.StartsWith("UnityEngine") || t.Namespace == "TextFx");
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+                    if (f.IsNotSerialized || (!engine && !f.IsPublic)) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
             }
@@ -322,7 +322,6 @@ namespace UnityEngine
         static System.Random random = new System.Random(0);
         public static void InitState(int seed) { random = new System.Random(seed); }
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
         public static int RandomRange(int min, int max) { return Range(min, max); }
     }
 

@@ -116,7 +116,7 @@ namespace UnityEngine
     {
         [NonSerialized] Dictionary<string, KeyValuePair<string, float>> triggers = new Dictionary<string, KeyValuePair<string, float>>();
         [NonSerialized] Dictionary<string, float> floats = new Dictionary<string, float>();
-        public string defaultState = "Idle";
+        string defaultState = "Idle";
         string state;
         float stateEnd;
 
