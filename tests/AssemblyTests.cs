@@ -41,6 +41,12 @@ namespace Tests
             PlayerManager.Instance.missionComplete[0] = 1;
             Do("click Right");
             Assert.Contains("[Available]", Screen);
+            Do("click Left");
+            Assert.Contains("[Completed]", Screen);
+            PlayerManager.Instance.adminMode = true;
+            Do("click Left");
+            Assert.Contains("[Completed]", Screen);
+            Assert.True(manager.unlockedIcon.activeSelf);
             Do("click Back", "wait 0.2");
             Assert.Equal(1, Scene);
             NoErrors();

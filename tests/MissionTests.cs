@@ -92,6 +92,7 @@ namespace Tests
         {
             ScratchManager game = Mission(1, GaleParts);
             Batch(game, 2, "Move Forward:200");
+            Assert.True(game.actionList.slots[0].arrowDown.GetComponent<Image>().enabled);
             Do("click Purge", "wait 3");
             Assert.True(game.executing);
             Do("wait 0.5");
