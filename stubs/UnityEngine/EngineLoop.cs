@@ -21,7 +21,7 @@ namespace UnityEngine
         static AsyncOperation loading;
         static int pendingLoad = -1;
         internal static int activeScene;
-        public static int frame;
+        internal static int frame;
         public static readonly List<string> errors = new List<string>();
 
         public static void RegisterScene(int buildIndex, Action build) { scenes[buildIndex] = build; }
