@@ -251,7 +251,7 @@ namespace Example
             Carousel(assembly.transform, "Instrument Arm", ShuffleDrop.ComponentType.instArm, "No Instrument Arm", "Default Instrument Arm");
             Carousel(assembly.transform, "Tool", ShuffleDrop.ComponentType.tool, "No Tool", "Rock Abrasion Tool", "Percussion Drill", "Impactor", "Regolith Drill", "Regolith Collection");
             Carousel(assembly.transform, "Sensors", ShuffleDrop.ComponentType.sensor, "Thermometer", "Barometer", "UV Sensor", "HP3", "SEIS",
-                "Mini-TES", "X-ray Spectrometer", "Near Infrared Spectrometer", "Sample Return Capsule");
+                "Mini-TES", "X-ray Spectrometer", "Near Infrared Spectrometer", "Sample Return Capsule", "Blank Sensor");
         }
 
         static void Carousel(Transform parent, string name, ShuffleDrop.ComponentType type, params string[] parts)
@@ -264,7 +264,7 @@ namespace Example
             {
                 drop.parts[i] = UI(parts[i], drop.panel.transform, 180 * i);
                 drop.parts[i].AddComponent<Image>();
-                drop.parts[i].AddComponent<ShuffleDropPart>();
+                if (parts[i] != "Blank Sensor") drop.parts[i].AddComponent<ShuffleDropPart>();
             }
             drop.buttons = new[] { Btn(name + " <", drop.transform), Btn(name + " >", drop.transform) };
         }

@@ -64,6 +64,9 @@ namespace Tests
             Assert.Equal(2, tool.partIndex);
             Do("hover Wheels");
             Assert.False(tool.buttons[0].gameObject.activeSelf);
+            ShuffleDrop sensors = System.Array.Find(Object.FindObjectsOfType<ShuffleDrop>(), d => d.name == "Sensors");
+            Do("hover Sensors", "click Sensors >", "wait 1");
+            Assert.Equal(627, sensors.panel.transform.localPosition.x, 0);
 
             Do("click Large Body", "click Distance Wheels", "click ChemCam", "click Thermal Generator", "click Impactor",
                "click Default Camera Arm", "click Default Instrument Arm", "click SEIS", "click HP3", "click SEIS");

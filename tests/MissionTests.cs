@@ -27,6 +27,9 @@ namespace Tests
             Assert.Equal(0.004f, game.burnRate);
             Assert.Equal(2, game.ObjectiveBrief.Count(b => b.gameObject.activeInHierarchy && b.text.Contains("Program")));
             NoErrors();
+
+            game = Mission(6, "Terrain Wheels", "Solar Panels", "Near Infrared Spectrometer");
+            Assert.Equal("14.37° S   175.436° E ", game.missionCord.text);
         }
 
         [Fact]
@@ -151,7 +154,9 @@ namespace Tests
             Batch(game, 11, "Power>Solar Recharge:10");
             Assert.InRange(game.fuel - low, 0.1f, 0.2f);
             Assert.DoesNotContain("OUT OF POWER", Feed(game));
+            Batch(game, 0, "Move>Move Forward:1000");
             for (int i = 0; i < 90 && !Feed(game).Contains("OUT OF POWER"); i++) Do("wait 1");
+            Assert.Contains("PURGE SUCCESSFUL!...", Feed(game));
             Assert.True(game.OutOfPowerWindow.activeSelf);
             Do("wait 4");
             Assert.False(game.OutOfPowerWindow.activeSelf);

@@ -17,7 +17,7 @@ namespace Tests
             {
                 int done = Completed(game);
                 Batch(game, 1, command);
-                if (command.StartsWith("Sensors>") && !command.Contains(":"))
+                if (command.StartsWith("Sensors>"))
                     Assert.Contains(game.roverAssemblyInGame.sensorHUD, icon => icon.color != Color.white);
                 Do("wait 6");
                 Assert.False(game.executing, command);
@@ -34,7 +34,7 @@ namespace Tests
                 "Sensors>Thermometer", "Sensors>Barometer", "Sensors>UV Sensor", "Sensors>HP3 Sensor",
                 "Cameras>Pan Cam Photos:45:2", "Cameras>Pan Cam Scanner:30", "Tools>Rock Abration:3000", "Power>Furnace:1000", "Power>Solar Recharge:2");
             string feed = Feed(game);
-            foreach (string line in new[] { "Checking HazCam Complete", "UV reading Complete", "HP3 reading Complete", "Deploying Rock Abrasion", "Recharging" })
+            foreach (string line in new[] { "Checking HazCam Complete", "UV reading Complete", "HP3 reading Complete", "Deploying Rock Abrasion", "Heating sample at 1000 ⁰C", "Recharging" })
                 Assert.Contains(line, feed);
             Assert.Equal(2, game.panCamPics.Length);
             NoErrors();
@@ -46,6 +46,7 @@ namespace Tests
 
             game = Mission(1, "Terrain Wheels", "Solar Panels", "Thermometer", "SEIS", "Sample Return Capsule");
             EachInItsOwnBatch(game, "Sensors>SEIS Sensor:5", "Sensors>Sample Return Capsule");
+            Assert.Contains("SEIS reading Complete", Feed(game));
             Assert.Contains("Deploying Sample Return Capsule", Feed(game));
             NoErrors();
         }
@@ -100,6 +101,17 @@ namespace Tests
         }
 
         [Fact]
+        public void WinningTheLastMissionShowsItsOwnFinding()
+        {
+            ScratchManager game = Mission(9, "Distance Wheels", "Regolith Collection", "X-ray Spectrometer", "Solar Panels");
+            Batch(game, 80, "Turn Left:12.28", "Move Forward:347.96", "Tools>Regolith Collection:300", "Sensors>Xray Spectrometer");
+            Assert.Equal("MISSION ACCOMPLISHED", game.scoreboardHeaderText.text);
+            Assert.Contains("Helium-3", game.missionCompleteObjective.text);
+            Assert.Equal(1, PlayerManager.Instance.missionComplete[9]);
+            NoErrors();
+        }
+
+        [Fact]
         public void AChemCamScanRevealsSamplesAndDrillingOneCollectsItsPoints()
         {
             ScratchManager game = Mission(1, "Terrain Wheels", "Solar Panels", "Thermometer", "ChemCam", "Rock Abrasion Tool");
@@ -119,7 +131,8 @@ namespace Tests
             Batch(game, 4 + heading / 30 + distance / 5, "Move>Turn Right:" + heading.ToString("F2"), "Move Forward:" + distance.ToString("F2"), "Tools>Rock Abration:100");
             Assert.False(sample);
             Assert.Equal(points, game.score);
-            Assert.Contains("new sample acquired", Feed(game));
+            Assert.Single(game.consoleFeed, line => line == "new sample acquired");
+            Assert.Equal(1, game.rocksCollected + game.dirtCollected);
             NoErrors();
         }
     }

@@ -79,7 +79,8 @@ namespace Tests
             Assert.NotEqual(gridOffset, grid.textureOffset);
             Assert.NotEqual(Vector3.one, Find<GrowShrink>().transform.localScale);
             Assert.StartsWith("4.05°S", rover.GetComponent<LongLat>().cord);
-            Assert.Equal(10000, rover.GetComponentInChildren<WheelCollider>().suspensionSpring.spring, 0);
+            // 100 kg of rover over four wheels, at a natural frequency of 10
+            Assert.Equal(2500, rover.GetComponentInChildren<WheelCollider>().suspensionSpring.spring, 0);
             Assert.InRange(arm.amount, 0.5f, 1.0f);
             Assert.True(arm.armTarget.transform.position.y < arm.armMid.transform.position.y);
             Do("wait 8");

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's physics and terrain, plain and written from the game's calls:
 // a Rigidbody moves by its velocity each step unless its sphere colliders would then overlap a solid
-// collider outside its own hierarchy; trigger entry reaches both objects' scripts; rays hit the terrain.
+// collider outside its own hierarchy; trigger entry reaches both objects' scripts once; rays hit the terrain.
 // Gravity, forces, friction, wheel dynamics and mesh colliders are left out.
 using System;
 using System.Collections.Generic;
@@ -48,7 +48,11 @@ namespace UnityEngine
         public float radius = 0.5f;
         public Vector3 center;
         public JointSpring suspensionSpring;
-        public float sprungMass = 100;
+        // each wheel carries its share of its body's mass
+        public float sprungMass
+        {
+            get { Rigidbody body = GetComponentInParent<Rigidbody>(); return body ? body.mass / body.GetComponentsInChildren<WheelCollider>().Length : 0; }
+        }
         public float forceAppPointDistance;
         public float suspensionDistance = 0.3f;
     }
@@ -96,7 +100,7 @@ namespace UnityEngine
                     SphereCollider other = spheres[j];
                     if (i == j || Vector3.Distance(centers[i], centers[j]) >= radii[i] + radii[j] || other.gameObject == trigger.gameObject) continue;
                     now.Add((trigger, other));
-                    if (touching.Contains((trigger, other))) continue;
+                    if (touching.Contains((trigger, other)) || now.Contains((other, trigger))) continue;
                     foreach (Component c in trigger.gameObject.components.ToArray()) EngineLoop.Send(c, "OnTriggerEnter", other);
                     foreach (Component c in other.gameObject.components.ToArray()) EngineLoop.Send(c, "OnTriggerEnter", trigger);
                 }

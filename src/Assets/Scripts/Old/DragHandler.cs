@@ -417,7 +417,7 @@ public class DragHandler : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
 
             myFieldSetting = FieldSetting.singleField;
             label.text = "SEIS Sensor";
-            toggle_A_label.text = "depth [0-5m]:";
+            field_A_label.text = "depth [0-5m]:";
 
             locked = true;
                 //check the player for this command

@@ -288,7 +288,7 @@ public class ScratchManager : MonoBehaviour
         case 6:
           Objectives = new bool[3];
           missionTitle.text = "Mission 02 : Collins Crater";
-          missionCord.text = "14.17° S   175.307° E ";
+          missionCord.text = "14.37° S   175.436° E ";
           break;
               //Mission 3: Dorsa Anrusov
         case 7:
@@ -763,6 +763,7 @@ public class ScratchManager : MonoBehaviour
   }
   IEnumerator Scoreboard()
   {
+    int mission = PlayerManager.Instance.missionIndex;
     yield return new WaitForSeconds(1.0F);
     quitWindow.SetActive(false);
     if (!objectivesDocked) { objectivesDocked = true; StartCoroutine(DockObjective(true)); }
@@ -781,7 +782,7 @@ public class ScratchManager : MonoBehaviour
     {
       if (AudioManager.Instance){AudioManager.Instance.PlaySoundFx(6);}
       PlayerManager.Instance.ResetRover();
-      switch (PlayerManager.Instance.missionIndex - 1)
+      switch (mission)
       {
         //Mission 1: East to the Bonneville Crater
         case 0:
@@ -924,9 +925,9 @@ public class ScratchManager : MonoBehaviour
     {
       if (!outOfPower)
       {
-        StartCoroutine(FadeWindow(5.0f, 5, OutOfPowerWindow));
         UpdateFeed("OUT OF POWER");
         StartCoroutine(Purge(false));
+        StartCoroutine(FadeWindow(5.0f, 5, OutOfPowerWindow));
         outOfPower = true;
       }
     }
@@ -1473,7 +1474,7 @@ public class ScratchManager : MonoBehaviour
             break;
 
           case DragHandler.ScratchCommand.sensorSEIS:
-            if (actionList.slots[commandIndex].valueToggle_A)
+            if (actionList.slots[commandIndex].value_A > 0)
             { if (AudioManager.Instance){AudioManager.Instance.PlayRoverSound(1);}
               UsingSensor(PlayerManager.SensorType.seis, 2.0f);
               UpdateFeed("Deploying SEIS");
@@ -1592,7 +1593,7 @@ public class ScratchManager : MonoBehaviour
               break;
             //instruments
             case DragHandler.ScratchCommand.furnace:
-                if (actionList.slots[commandIndex].valueToggle_A)
+                if (actionList.slots[commandIndex].value_A > 0)
                 { 
                   UpdateFeed("Heating sample at "+ actionList.slots[commandIndex].value_A + " ⁰C");
                   yield return new WaitForSeconds(2.0f);
