@@ -81,6 +81,8 @@ namespace Tests
             Assert.True(preview.roverScanner[1].activeSelf && !preview.roverScanner[2].activeSelf);
             Assert.True(preview.roverSensors[4].activeSelf && preview.roverSensors[5].activeSelf);
 
+            Do("click Mission Select", "click Back", "wait 0.2", "click Start", "wait 0.5", "click Assemble");
+            Assert.Equal(4, System.Array.Find(Object.FindObjectsOfType<ShuffleDrop>(), d => d.name == "Sensors").partIndex);
             Do("click Reset");
             Assert.Equal(PlayerManager.WheelType.none, player.myWheels);
             Assert.Equal(PlayerManager.InstrArmType.none, player.myInstrArm);

@@ -112,6 +112,24 @@ namespace Tests
         }
 
         [Fact]
+        public void ObjectivesWantTheirOwnPartsAndValuesAndOutlastAPurge()
+        {
+            ScratchManager game = Mission(8, "Terrain Wheels", "Impactor", "Solar Panels");
+            Assert.False(game.Objectives[0]);
+            Batch(game, 0, "Tools>Impactor", "Move>Move Forward:50");
+            Do("click Purge", "wait 4");
+            Assert.False(game.executing);
+            Batch(game, 8, "Tools>Impactor");
+            Assert.True(game.Objectives[3]);
+            NoErrors();
+
+            game = Mission(3, "Terrain Wheels", "Default Camera Arm", "Solar Panels", "SEIS");
+            Batch(game, 120, "Turn Left:67.55", "Move Forward:392.77", "Sensors>SEIS Sensor:3", "SEIS Sensor:5");
+            Assert.Equal("MISSION ACCOMPLISHED", game.scoreboardHeaderText.text);
+            NoErrors();
+        }
+
+        [Fact]
         public void AChemCamScanRevealsSamplesAndDrillingOneCollectsItsPoints()
         {
             ScratchManager game = Mission(1, "Terrain Wheels", "Solar Panels", "Thermometer", "ChemCam", "Rock Abrasion Tool");

@@ -265,7 +265,7 @@ public class Tutorial : MonoBehaviour
             {
                 StartCoroutine(ScaleWindow(0.25f, 1.0f, 0.0f, true));
                 stepIndex = 12;
-                break;
+                return;
             }
         }
 

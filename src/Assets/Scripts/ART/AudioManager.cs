@@ -113,7 +113,7 @@ public class AudioManager : MonoBehaviour
 
     public void PlayVoice(int index)
     {
-        soundFxSource.PlayOneShot(SoundFx[index], voiceVolume);
+        voiceSource.PlayOneShot(Voice[index], voiceVolume);
     }
 
 }

@@ -193,9 +193,9 @@ public class DragHandler : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        iconFace.color = Color.white;
-
         if(locked) return;
+
+        iconFace.color = Color.white;
 
         if(switchBack == null) {
             switchBack = StartCoroutine(SwitchColorBack(2f));
@@ -207,7 +207,7 @@ public class DragHandler : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
 
 
 
-        if(scratchManager.executing) { return; }
+        if(scratchManager.executing && itemBeingDragged != gameObject) { return; }
         
         itemBeingDragged = null;
         GetComponent<CanvasGroup>().blocksRaycasts = true;
@@ -544,7 +544,7 @@ public class DragHandler : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
 
             myFieldSetting = FieldSetting.toggle;
             label.text = "Impactor";
-            field_A_label.text = "Impact surface";
+            toggle_A_label.text = "Impact surface";
 
                 if(PlayerManager.Instance)
                 {

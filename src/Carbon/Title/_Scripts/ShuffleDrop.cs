@@ -43,23 +43,23 @@ public class ShuffleDrop : MonoBehaviour, IPointerEnterHandler
         switch (parts.Length)
         {
             case 2:
-                panel.GetComponent<RectTransform>().rect.Set(90, 0, 330, 150);
+                panel.GetComponent<RectTransform>().sizeDelta = new Vector2(330, 150);
                 break;
             
             case 3:
-                panel.GetComponent<RectTransform>().rect.Set(180, 0, 510, 150);
+                panel.GetComponent<RectTransform>().sizeDelta = new Vector2(510, 150);
                 break;
             
             case 4:
-                panel.GetComponent<RectTransform>().rect.Set(270, 0, 690, 150);
+                panel.GetComponent<RectTransform>().sizeDelta = new Vector2(690, 150);
                 break;
             
             case 6:
-                panel.GetComponent<RectTransform>().rect.Set(450, 0, 1050, 150);
+                panel.GetComponent<RectTransform>().sizeDelta = new Vector2(1050, 150);
                 break;
             
             case 10:
-                panel.GetComponent<RectTransform>().rect.Set(807, 0, 1767, 150);
+                panel.GetComponent<RectTransform>().sizeDelta = new Vector2(1767, 150);
                 break;
         }
 
@@ -193,6 +193,7 @@ public class ShuffleDrop : MonoBehaviour, IPointerEnterHandler
                 break;
             
             case ComponentType.sensor:
+                partIndex = 0;
                 switch (PlayerManager.Instance.mySensor[0])
                 {
                     case PlayerManager.SensorType.thermometer:
@@ -231,7 +232,6 @@ public class ShuffleDrop : MonoBehaviour, IPointerEnterHandler
                         partIndex = 8;
                         break;
                 }
-                partIndex = 0;
                 break;
         }
     }

@@ -208,7 +208,7 @@ public class ScratchManager : MonoBehaviour
   public Text[] miniMapGridMetrics;
   public Transform MiniMapTransform;
 
-  bool delayCompleteObjective;
+  bool[] delayCompleteObjective = new bool[5];
   //---------------------------------------------//
   //            INITIAL SETUP
   //---------------------------------------------//
@@ -969,6 +969,7 @@ public class ScratchManager : MonoBehaviour
           stuckCount = 0f;
           roverCtl.myState = RearWheelDrive.RoverState.stopping;
           StopAllCoroutines();
+          delayCompleteObjective = new bool[5];
           if (AudioManager.Instance){AudioManager.Instance.RoverStop();}
           StartCoroutine(RoverStuck());
           if (leftPanelDocked && gameActive)
@@ -1274,6 +1275,7 @@ public class ScratchManager : MonoBehaviour
       if (AudioManager.Instance){AudioManager.Instance.RoverStop();}
 
       StopAllCoroutines();
+      delayCompleteObjective = new bool[5];
       if (actionList.slots[commandIndex] != null) { actionList.slots[commandIndex].arrowDown.GetComponent<Image>().enabled = false; }
       for (int i = 0; i < actionList.slots.Length; i++)
       {
@@ -1909,7 +1911,11 @@ public class ScratchManager : MonoBehaviour
         if (!Objectives[3])
         {
           ObjectiveBrief[3].text = "Program the drill to bore to a depth of five meters into the Martian surface.";
-
+          if (Objectives[1])
+            if (executing)
+              if (actionList.slots[commandIndex].myCommand == DragHandler.ScratchCommand.sensorSEIS)
+                if (actionList.slots[commandIndex].value_A == 5.0f)
+                  CheckOffObjective(3, 4.0f);
         }
               break;
       case 4:
@@ -2071,7 +2077,7 @@ public class ScratchManager : MonoBehaviour
             {
               if (PlayerManager.Instance.mySensor[i] == PlayerManager.SensorType.NearInfraredSpectrometer) { foundNIRS++; }
             }
-            CheckOffObjective(0, 0.0f);
+            if (foundNIRS >= 1) { CheckOffObjective(0, 0.0f); }
           }
         }
         if (!Objectives[1])
@@ -2177,9 +2183,9 @@ public class ScratchManager : MonoBehaviour
   public void CheckOffObjective(int index, float delay){
     if (delay > 0.0f)
     {
-      if (!delayCompleteObjective)
+      if (!delayCompleteObjective[index])
       {
-        delayCompleteObjective = true;
+        delayCompleteObjective[index] = true;
         StartCoroutine(CheckOffObjectiveDelay(index, delay));
       }
     }
@@ -2200,7 +2206,7 @@ public class ScratchManager : MonoBehaviour
     objectiveCompleteFX.SetActive(true);
     ObjectiveBrief[index].color = Color.yellow;
     ObjectiveBrief[index].text = ObjectiveBrief[index].text + " (COMPLETE)";
-    delayCompleteObjective = false;
+    delayCompleteObjective[index] = false;
   }
 
   Texture2D toTexture2D(RenderTexture rTex)
