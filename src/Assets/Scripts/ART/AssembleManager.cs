@@ -126,8 +126,8 @@ public class AssembleManager : MonoBehaviour
             locked = false;
         }
 
-        lockedIcon.SetActive((locked && !PlayerManager.Instance.adminMode) ? true : false);
-        unlockedIcon.SetActive((locked && !PlayerManager.Instance.adminMode) ? false : true);
+        lockedIcon.SetActive(locked && !PlayerManager.Instance.adminMode);
+        unlockedIcon.SetActive(!(locked && !PlayerManager.Instance.adminMode));
 
         if (lastMissionIndex != PlayerManager.Instance.missionIndex)
             UpdateMission();
@@ -226,8 +226,8 @@ public class AssembleManager : MonoBehaviour
                         t.color = alpha;
                 }
 
-                missionBrief[i].SetActive(showObjectives ? false : true);
-                missionObjectives[i].SetActive(showObjectives ? true : false);
+                missionBrief[i].SetActive(!showObjectives);
+                missionObjectives[i].SetActive(showObjectives);
                 missionAssemblyObjectives[i].SetActive(true);
                 missionHeader[i].SetActive(true);
                 scrollRect.content = missionBrief[i].GetComponent<RectTransform>();
@@ -303,18 +303,18 @@ public class AssembleManager : MonoBehaviour
                         }
                         break;
                     case 1:
-                        int total1 = 0;
+                        int foundThermometer = 0;
                         if (PlayerManager.Instance.myWheels == PlayerManager.WheelType.wheelsTerrain &&
                             PlayerManager.Instance.myPower != PlayerManager.PowerType.none)
                         {
                             for (int i = 0; i < PlayerManager.Instance.mySensor.Length; i++)
                             {
                                 if (PlayerManager.Instance.mySensor[i] == PlayerManager.SensorType.thermometer)
-                                    total1++;
+                                    foundThermometer++;
                             }
                         }
 
-                        if (total1 >= 1)
+                        if (foundThermometer >= 1)
                         {
                             destroyIcons();
                             missionWindow.SetActive(false);
@@ -345,7 +345,7 @@ public class AssembleManager : MonoBehaviour
                         }
                         break;
                     case 3:
-                        int total = 0;
+                        int foundSEIS = 0;
                         if (PlayerManager.Instance.myWheels == PlayerManager.WheelType.wheelsTerrain &&
                             PlayerManager.Instance.myCamArm == PlayerManager.CamArmType.camArmDefault && 
                             PlayerManager.Instance.myPower != PlayerManager.PowerType.none)
@@ -353,11 +353,11 @@ public class AssembleManager : MonoBehaviour
                             for (int i = 0; i < PlayerManager.Instance.mySensor.Length; i++)
                             {
                                 if (PlayerManager.Instance.mySensor[i] == PlayerManager.SensorType.seis)
-                                    total++;
+                                    foundSEIS++;
                             }
                         }
 
-                        if (total >= 1)
+                        if (foundSEIS >= 1)
                         {
                             destroyIcons();
                             missionWindow.SetActive(false);
@@ -405,18 +405,18 @@ public class AssembleManager : MonoBehaviour
                         }
                         break;
                     case 6:
-                        int total6 = 0;
+                        int foundNIRS = 0;
                         if (PlayerManager.Instance.myWheels == PlayerManager.WheelType.wheelsTerrain &&
                             PlayerManager.Instance.myPower != PlayerManager.PowerType.none)
                         {
                             for (int i = 0; i < PlayerManager.Instance.mySensor.Length; i++)
                             {
                                 if (PlayerManager.Instance.mySensor[i] == PlayerManager.SensorType.NearInfraredSpectrometer)
-                                    total6++;
+                                    foundNIRS++;
                             }
                         }
 
-                        if (total6 >= 1)
+                        if (foundNIRS >= 1)
                         {
                             destroyIcons();
                             missionWindow.SetActive(false);
@@ -466,14 +466,14 @@ public class AssembleManager : MonoBehaviour
                             PlayerManager.Instance.myTool == PlayerManager.ToolType.regolithCollection &&
                             PlayerManager.Instance.myPower != PlayerManager.PowerType.none)
                         {
-                            int total10 = 0;
+                            int foundXray = 0;
                             for (int i = 0; i < PlayerManager.Instance.mySensor.Length; i++)
                             {
                                 if (PlayerManager.Instance.mySensor[i] == PlayerManager.SensorType.XraySpectrometer)
-                                    total10++;
+                                    foundXray++;
                             }
 
-                            if (total10 >= 1)
+                            if (foundXray >= 1)
                             {
                                 destroyIcons();
                                 missionWindow.SetActive(false);
@@ -501,8 +501,8 @@ public class AssembleManager : MonoBehaviour
                 terrainWindow.SetActive(true);
                 break;
             case 4:
-                AudioManager.Instance.PlayChirpFx((showObjectives ? 5 : 4));
-                showObjectives = (showObjectives ? false : true);
+                AudioManager.Instance.PlayChirpFx(showObjectives ? 5 : 4);
+                showObjectives = !showObjectives;
 
                 buttons[4].transform.GetChild(1).GetComponent<Text>().text = showObjectives ? "BRIEF" : "OBJECTIVES";
 
