@@ -1023,7 +1023,7 @@ public class ScratchManager : MonoBehaviour
 
   void Drilling()
   {
-    if ((PlayerManager.Instance == null))
+    if (PlayerManager.Instance == null)
       for (int i = 0; i < drillCol.Length; i++) { drillCol[i].enabled = true; }
 
     if (roverArmAnim.GetCurrentAnimatorStateInfo(0).IsName("Drilling"))
@@ -1041,7 +1041,7 @@ public class ScratchManager : MonoBehaviour
       drilling = false;
       for (int i = 0; i < drillCol.Length; i++)
       {
-        if (drillCol[i] != null) { if (drillCol[i]) { drillCol[i].enabled = false; } }
+        if (drillCol[i] != null) { drillCol[i].enabled = false; }
       }
     }
 
@@ -1313,7 +1313,6 @@ public class ScratchManager : MonoBehaviour
     Vector3 startingPos = roverCtl.transform.position;
     float distanceTarget = 999.0f;
     ShuffleArrow(commandIndex);
-    float valueCount = actionList.slots[commandIndex].value_A;
     while (commandIndex < commands)
     {
       while (!finishedCommand)
@@ -2024,11 +2023,10 @@ public class ScratchManager : MonoBehaviour
           ObjectiveBrief[2].text = "Program the Infrared Thermometer to take a ground temperature reading.";
           if (Objectives[1])
             if (executing)
-              if (executing)
-                if (actionList.slots[commandIndex].myCommand == DragHandler.ScratchCommand.NearInfraredSpectrometer)
-                {
-                  CheckOffObjective(2, 0.0f);
-                }
+              if (actionList.slots[commandIndex].myCommand == DragHandler.ScratchCommand.NearInfraredSpectrometer)
+              {
+                CheckOffObjective(2, 0.0f);
+              }
         }
         break;
       case 7:
@@ -2128,23 +2126,21 @@ public class ScratchManager : MonoBehaviour
           ObjectiveBrief[2].text = "Program the Instrument Deployment Arm to deploy the Regolith Collection Tool.";
           if (executing)
             if (Objectives[1])
-              if (executing)
-                if (actionList.slots[commandIndex].myCommand == DragHandler.ScratchCommand.toolRegolithCollection)
-                {
-                  CheckOffObjective(2, 0.0f);
-                }
+              if (actionList.slots[commandIndex].myCommand == DragHandler.ScratchCommand.toolRegolithCollection)
+              {
+                CheckOffObjective(2, 0.0f);
+              }
         }
         if (!Objectives[3])
         {
           ObjectiveBrief[3].text = "Program the Regolith Collection Tool to collect a 300-gram sample of regolith.";
           if (executing)
             if (Objectives[1])
-              if (executing)
-                if (actionList.slots[commandIndex].myCommand == DragHandler.ScratchCommand.toolRegolithCollection)
-                  if (actionList.slots[commandIndex].value_A == 300.0f)
-                  {
-                    CheckOffObjective(3, 0.0f);
-                  }
+              if (actionList.slots[commandIndex].myCommand == DragHandler.ScratchCommand.toolRegolithCollection)
+                if (actionList.slots[commandIndex].value_A == 300.0f)
+                {
+                  CheckOffObjective(3, 0.0f);
+                }
         }
         if (!Objectives[4])
         {
