@@ -78,7 +78,7 @@ public class Tutorial : MonoBehaviour
 
         transform.GetChild(0).localScale = endScale;
 
-        if(kill == true)
+        if(kill)
         {
             Destroy(gameObject);
         }
@@ -284,7 +284,7 @@ public class Tutorial : MonoBehaviour
 
     void Update()
     {
-        buttons[0].gameObject.SetActive(compliance ? true :  false);
+        buttons[0].gameObject.SetActive(compliance);
 
         arrowPhase = arrowPhase + (Time.deltaTime * arrowSpeed);
 
@@ -305,11 +305,10 @@ public class Tutorial : MonoBehaviour
         purgeButtonHighlight.color = flashCol;
         uplinksHightlight.color = flashCol;
 
-        if (scratchManager.leftPanelDocked == true)
+        if (scratchManager.leftPanelDocked)
             return;
 
-        else
-        if (window.activeInHierarchy == false && activated == false)
+        if (!window.activeInHierarchy && !activated)
         {
             activated = true;
 
@@ -347,7 +346,7 @@ public class Tutorial : MonoBehaviour
 
     IEnumerator Step02()
     {
-        while (compliance == false)
+        while (!compliance)
         {
             if(slot.slots.Length == 1)
             {
@@ -362,7 +361,7 @@ public class Tutorial : MonoBehaviour
 
     IEnumerator Step03()
     {
-        while (compliance == false)
+        while (!compliance)
         {
             if (slot.slots.Length == 2)
             {
@@ -396,7 +395,7 @@ public class Tutorial : MonoBehaviour
 
     IEnumerator Step06()
     {
-        while (scratchManager.executing == false)
+        while (!scratchManager.executing)
         {
             executeButtonHighlight.gameObject.SetActive(true);
             yield return null;

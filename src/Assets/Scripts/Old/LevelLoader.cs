@@ -111,7 +111,7 @@ public class LevelLoader : MonoBehaviour {
     //Use an Int Value
     IEnumerator AsynchronousLoad (int sceneIndex) {
 
-        GameObject lw = (GameObject) Instantiate(loadingWindow, Vector3.zero, Quaternion.identity);
+        GameObject lw = Instantiate(loadingWindow, Vector3.zero, Quaternion.identity);
         loadingBar = GameObject.FindGameObjectWithTag("loadingbar").GetComponent<Image>();
 
         lw.SetActive(true);
